@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum EnemyType { Skeleton, Rabbit, Mummy, Vampire, Crab }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialEndCanvas : MonoBehaviour
+{
+    public void BackToMain()
+    {
+        MainGameManager.instance.LoadScene("_SingleplayerMenu");
+    }
+}

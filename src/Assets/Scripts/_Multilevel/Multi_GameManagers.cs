@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+
+public class AdsManager : MonoBehaviour
+{
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class PitchRandomiser : MonoBehaviour {
+
+    [Range(0, 100)]
+    public float variationPercentage;
+
+    void Awake () {
+        AudioSource audio = GetComponent<AudioSource>();
+        float temp = (Random.Range(-variationPercentage, variationPercentage) * 0.01f);
+        audio.pitch += audio.pitch * temp;
+    }
+}
