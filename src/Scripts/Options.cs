@@ -88,6 +88,7 @@ public class Options : MonoBehaviour {
 
     public void BulletTime(bool _b)
     {
+        PlayerPrefs.SetInt("BulletTime", _b ? 1 : 0);
         MainGameManager.instance.bulletTimeEffect = _b;
     }
     #endregion

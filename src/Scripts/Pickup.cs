@@ -9,7 +9,7 @@ public class Pickup : MonoBehaviour {
     Animator anim;
 
 	void Awake () {
-        if(MainGameManager.instance.currentGameType == MainGameManager.GameType.SinglePlayer) {
+        if(MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain) {
             camControl = GameObject.Find("_SPCamRig").GetComponent<CameraControl>();
         } else {
             camControl = GameObject.Find("_MPCamRig").GetComponent<CameraControl>();

@@ -95,7 +95,7 @@ public class Enemy : MonoBehaviour {
 
 	private void Start() {
 
-		if (MainGameManager.instance.currentGameType == MainGameManager.GameType.SinglePlayer)
+		if (MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain)
 			camControl = GameObject.Find("_SPCamRig").GetComponent<CameraControl>();
 		else if (MainGameManager.instance.currentGameType == MainGameManager.GameType.Tutorial)
 			camControl = GameObject.Find("_TUTORIALCamRig").GetComponent<CameraControl>();
@@ -195,7 +195,7 @@ public class Enemy : MonoBehaviour {
 
 			if(collision.relativeVelocity.y < -2){
 
-				if (MainGameManager.instance.currentGameType == MainGameManager.GameType.SinglePlayer)
+				if (MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain)
 					AudioPopups.instance.PlayerScore(grounded);
 			
 				GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().KillJump(new Vector2(collision.relativeVelocity.x * 0.5f, -collision.relativeVelocity.y));
@@ -440,14 +440,14 @@ public class Enemy : MonoBehaviour {
 		Instantiate(trackerPrefab, transform.position, Quaternion.identity);
 		camControl.AddRemoveTracker(false, tracker);
 
-		if (_playerKill && MainGameManager.instance.currentGameType == MainGameManager.GameType.SinglePlayer)
+		if (_playerKill && MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain)
 			SinglePlayerManager.instance.ChangeMonsterScore(1);
 		else if (_playerKill && MainGameManager.instance.currentGameType == MainGameManager.GameType.Tutorial)
 			TutorialManager.instance.ChangeMonsterScore(1);
 
 		dead = true;
 
-		if (MainGameManager.instance.currentGameType == MainGameManager.GameType.SinglePlayer)
+		if (MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain)
 			EnemiesWavesSpawner.instance.RemoveEnemyFromList();
 
 		Destroy(gameObject);

@@ -116,7 +116,7 @@ public class Player : MonoBehaviour
         {
             multiManager = GameObject.FindGameObjectWithTag("CamRig").GetComponent<MultiplayerManager>();
         }
-        if (manager.currentGameType == MainGameManager.GameType.Singleplayer)
+        if (manager.currentGameType == MainGameManager.GameType.Campain)
         {
             singleManager = GameObject.FindGameObjectWithTag("CamRig").GetComponent<SinglePlayerManager>();
         }
@@ -331,7 +331,7 @@ public class Player : MonoBehaviour
 
     int CheckTouchPos(Touch _touch)
     {
-        if (manager.currentGameType == MainGameManager.GameType.Singleplayer || manager.currentGameType == MainGameManager.GameType.Tutorial)
+        if (manager.currentGameType == MainGameManager.GameType.Campain || manager.currentGameType == MainGameManager.GameType.Tutorial)
         {
             return 0;
         }
@@ -442,7 +442,7 @@ public class Player : MonoBehaviour
             Destroy(dust, 1);
             monsterBottom.AddRelativeForce(instantJumpForceTEMP);
 
-            if (manager.currentGameType == MainGameManager.GameType.Singleplayer)
+            if (manager.currentGameType == MainGameManager.GameType.Campain)
             {
                 audioPopups.PlayerTakeOff();
             }
@@ -478,7 +478,7 @@ public class Player : MonoBehaviour
             corpse.GetComponent<PlayerCorpse>().AddForce(_velocity);
         }
 
-        if (manager.currentGameType == MainGameManager.GameType.Singleplayer)
+        if (manager.currentGameType == MainGameManager.GameType.Campain)
         {
             if (!respawned)
             {

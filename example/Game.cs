@@ -1,0 +1,179 @@
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// The engine's part: loads the first scene, runs frames and takes the commands that the player,
+// the touch screen, the animations and the physics would send.
+public static class Game
+{
+    public const float FrameTime = 0.02f;
+    static Vector2? finger;
+    static TouchPhase phase;
+
+    public const string Help = @"wait S                    run S seconds of frames (hold S: the same, finger kept down)
+touch X Y                 put a finger down at screen point X Y (the screen is 1280x720)
+lift                      lift the finger
+key NAME                  press a key for one frame (Escape)
+click OBJECT METHOD [ARG] a button, toggle or slider: it takes ARG, and METHOD of a script on it or above it is called
+event OBJECT NAME         an animation event sent to OBJECT
+contact OBJECT OTHER VX VY [PX PY]   a collision between the two, OTHER moving at VX VY relative to OBJECT
+enter|stay|exit OBJECT OTHER [S]     trigger messages between the two (stay: for S seconds)
+move OBJECT X Y           put an object at X Y
+show                      the active scene, the music and the texts on screen
+quit";
+
+    public static void Boot()
+    {
+        Engine.Reset();
+        finger = null;
+        Scenes.Register();
+        Engine.Load("_Boot");
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = Math.Max(1, (int)Math.Round(seconds / FrameTime)); i > 0; i--)
+            Frame();
+    }
+
+    static void Frame()
+    {
+        Input.touches = finger == null ? new Touch[0] : new[] { new Touch { position = finger.Value, phase = phase } };
+        Engine.Step(FrameTime);
+        if (phase == TouchPhase.Ended)
+            finger = null;
+        phase = TouchPhase.Stationary;
+    }
+
+    // by name, an optional "(Clone)" left off, or as a path of names
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        GameObject g = GameObject.Find(names[0]) ?? GameObject.Find(names[0] + "(Clone)")
+            ?? throw new ArgumentException("No object named " + names[0]);
+        foreach (string n in names.Skip(1))
+            g = g.transform.Find(n)?.gameObject ?? throw new ArgumentException("No child named " + n);
+        return g;
+    }
+
+    public static string Run(string line)
+    {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#"))
+            return "";
+        float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+        switch (w[0])
+        {
+            case "wait":
+            case "hold":
+                Wait(F(1));
+                break;
+            case "touch":
+                finger = new Vector2(F(1), F(2));
+                phase = TouchPhase.Began;
+                Frame();
+                break;
+            case "lift":
+                phase = TouchPhase.Ended;
+                Frame();
+                break;
+            case "key":
+                Input.PressKey(Enum.Parse<KeyCode>(w[1]));
+                Frame();
+                break;
+            case "click":
+                Click(Find(w[1]), w[2], w.Length > 3 ? w[3] : null);
+                break;
+            case "event":
+                Find(w[1]).SendMessage(w[2]);
+                break;
+            case "contact":
+                GameObject a = Find(w[1]), b = Find(w[2]);
+                Vector2 v = new Vector2(F(3), F(4));
+                Vector2 point = w.Length > 6 ? new Vector2(F(5), F(6)) : (Vector2)b.transform.position;
+                a.SendMessage("OnCollisionEnter2D", new Collision2D(b, v, point));
+                b.SendMessage("OnCollisionEnter2D", new Collision2D(a, -v, point));
+                break;
+            case "enter":
+            case "exit":
+                Trigger(Find(w[1]), Find(w[2]), w[0] == "enter" ? "OnTriggerEnter2D" : "OnTriggerExit2D");
+                break;
+            case "stay":
+                GameObject x = Find(w[1]), y = Find(w[2]);
+                for (int i = Math.Max(1, (int)Math.Round((w.Length > 3 ? F(3) : 0) / FrameTime)); i > 0 && x && y; i--)
+                {
+                    Trigger(x, y, "OnTriggerStay2D");
+                    Frame();
+                }
+                break;
+            case "move":
+                Find(w[1]).transform.position = new Vector3(F(2), F(3), 0);
+                break;
+            case "show":
+                return Show();
+            case "quit":
+                Application.Quit();
+                break;
+            default:
+                return "Unknown command. The commands:\n" + Help;
+        }
+        return "";
+    }
+
+    static void Trigger(GameObject a, GameObject b, string message)
+    {
+        a.SendMessage(message, b.GetComponent<Collider2D>());
+        b.SendMessage(message, a.GetComponent<Collider2D>());
+    }
+
+    // A control's click: a toggle or slider takes the value first, then the method of a script on it or above it is called.
+    static void Click(GameObject control, string method, string arg)
+    {
+        for (Transform t = control.transform; t != null; t = t.parent)
+            foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = script.GetType().GetMethod(method);
+                if (m == null)
+                    continue;
+                ParameterInfo[] ps = m.GetParameters();
+                object[] args = ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
+                if (control.GetComponent<Toggle>() is Toggle toggle && args?[0] is bool on)
+                    toggle.isOn = on;
+                if (control.GetComponent<Slider>() is Slider slider && args?[0] is float value)
+                    slider.value = value;
+                try { m.Invoke(script, args); }
+                catch (TargetInvocationException e) { Engine.errors.Add(e.InnerException); Console.Error.WriteLine(e.InnerException); }
+                return;
+            }
+        throw new ArgumentException(control.name + " has no method " + method);
+    }
+
+    public static string Show()
+    {
+        StringBuilder s = new StringBuilder("Scene: " + SceneManager.GetActiveScene().name + "\n");
+        AudioSource music = MusicManager.instance ? MusicManager.instance.GetComponent<AudioSource>() : null;
+        if (music && music.isPlaying)
+            s.Append("Music: " + music.clip.name + "\n");
+        List<string> sounds = Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a != music).Select(a => a.clip.name).ToList();
+        if (sounds.Count > 0)
+            s.Append("Sounds: " + string.Join(", ", sounds) + "\n");
+        if (Time.timeScale != 1)
+            s.Append("Time scale: " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) + "\n");
+        if (Cursor.current)
+            s.Append("Cursor: " + Cursor.current.name + "\n");
+        foreach (Text t in Object.FindObjectsOfType<Text>())
+            if (t.enabled && t.text != "")
+                s.Append(t.name + ": " + t.text + "\n");
+        foreach (Toggle t in Object.FindObjectsOfType<Toggle>())
+            s.Append(t.name + ": " + (t.isOn ? "on" : "off") + (t.interactable ? "" : " (locked)") + "\n");
+        foreach (Slider t in Object.FindObjectsOfType<Slider>())
+            s.Append(t.name + ": " + t.value.ToString("0.##", CultureInfo.InvariantCulture) + "\n");
+        foreach (Button b in Object.FindObjectsOfType<Button>())
+            if (!b.interactable)
+                s.Append(b.name + ": disabled\n");
+        return s.ToString().TrimEnd();
+    }
+}
