@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using static Build;
 
 // The two-player arenas, their boosts, pickups and crate.
-static partial class Scenes
+public static partial class Scenes
 {
     static T PickupPrefab<T>(string name) where T : Pickup
     {

@@ -167,6 +167,9 @@ quit";
         foreach (Text t in Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text != "")
                 s.Append(t.name + ": " + t.text + "\n");
+        foreach (Image i in Object.FindObjectsOfType<Image>())
+            if (i.enabled && i.sprite)
+                s.Append(i.name + ": " + i.sprite.name + "\n");
         foreach (Toggle t in Object.FindObjectsOfType<Toggle>())
             s.Append(t.name + ": " + (t.isOn ? "on" : "off") + (t.interactable ? "" : " (locked)") + "\n");
         foreach (Slider t in Object.FindObjectsOfType<Slider>())

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using static Build;
 
 // The tutorial and the campaign levels: ground, camera rig, managers, spawners and scenery.
-static partial class Scenes
+public static partial class Scenes
 {
     // what the players' HUD holds; the players look these up by name
     static void Hud(int index)

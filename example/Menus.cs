@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using static Build;
 
 // The first scene, the menus and the loading screen, with the data and prefabs that live for the whole game.
-static partial class Scenes
+public static partial class Scenes
 {
     public static Transform prefabs;
     public static AudioMixer mixer;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using static Build;
 
 // The prefabs, kept under the inactive holder of the first scene for the whole game. Art and sound are blank placeholders.
-static partial class Scenes
+public static partial class Scenes
 {
     public static readonly string[] Characters = { "Bob", "Frank", "Drac", "Wolfie" };
     public static readonly string[] Monsters = { "Skeleton", "Rabbit", "Mummy", "Vampire" };
