@@ -17,11 +17,11 @@ public static class Game
 touch X Y                 put a finger down at screen point X Y (the screen is 1280x720)
 lift                      lift the finger
 key NAME                  press a key for one frame (Escape)
-click OBJECT METHOD [ARG] a button, toggle or slider: it takes ARG, and METHOD of a script on it or above it is called
+click OBJECT METHOD [ARG] a button, toggle or slider: it takes ARG, and calls METHOD of a script on it, above it or in the scene
 event OBJECT NAME         an animation event sent to OBJECT
 contact OBJECT OTHER VX VY [PX PY]   a collision between the two, OTHER moving at VX VY relative to OBJECT
 enter|stay|exit OBJECT OTHER [S]     trigger messages between the two (stay: for S seconds)
-move OBJECT X Y           put an object at X Y
+move OBJECT X Y           put an object at rest at X Y
 show                      the active scene, the music and the texts on screen
 quit";
 
@@ -48,12 +48,12 @@ quit";
         phase = TouchPhase.Stationary;
     }
 
-    // by name, an optional "(Clone)" left off, or as a path of names
+    // by name, an optional "(Clone)" left off, or by tag, or as a path of names
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
-        GameObject g = GameObject.Find(names[0]) ?? GameObject.Find(names[0] + "(Clone)")
-            ?? throw new ArgumentException("No object named " + names[0]);
+        GameObject g = GameObject.Find(names[0]) ?? GameObject.Find(names[0] + "(Clone)") ?? GameObject.FindGameObjectWithTag(names[0])
+            ?? throw new ArgumentException("No object named or tagged " + names[0]);
         foreach (string n in names.Skip(1))
             g = g.transform.Find(n)?.gameObject ?? throw new ArgumentException("No child named " + n);
         return g;
@@ -85,8 +85,7 @@ quit";
                 Frame();
                 break;
             case "click":
-                Click(Find(w[1]), w[2], w.Length > 3 ? w[3] : null);
-                break;
+                return Click(Find(w[1]), w[2], w.Length > 3 ? w[3] : null);
             case "event":
                 Find(w[1]).SendMessage(w[2]);
                 break;
@@ -110,7 +109,10 @@ quit";
                 }
                 break;
             case "move":
-                Find(w[1]).transform.position = new Vector3(F(2), F(3), 0);
+                GameObject moved = Find(w[1]);
+                moved.transform.position = new Vector3(F(2), F(3), 0);
+                foreach (Rigidbody2D body in moved.GetComponentsInChildren<Rigidbody2D>())
+                    body.velocity = Vector2.zero;
                 break;
             case "show":
                 return Show();
@@ -129,26 +131,25 @@ quit";
         b.SendMessage(message, a.GetComponent<Collider2D>());
     }
 
-    // A control's click: a toggle or slider takes the value first, then the method of a script on it or above it is called.
-    static void Click(GameObject control, string method, string arg)
+    // A control's click: a disabled control does nothing; a toggle or slider takes the value first; then METHOD
+    // of a script on the control or above it is called, or of the script in the scene that the control is wired to.
+    static string Click(GameObject control, string method, string arg)
     {
-        for (Transform t = control.transform; t != null; t = t.parent)
-            foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
-            {
-                MethodInfo m = script.GetType().GetMethod(method);
-                if (m == null)
-                    continue;
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
-                if (control.GetComponent<Toggle>() is Toggle toggle && args?[0] is bool on)
-                    toggle.isOn = on;
-                if (control.GetComponent<Slider>() is Slider slider && args?[0] is float value)
-                    slider.value = value;
-                try { m.Invoke(script, args); }
-                catch (TargetInvocationException e) { Engine.errors.Add(e.InnerException); Console.Error.WriteLine(e.InnerException); }
-                return;
-            }
-        throw new ArgumentException(control.name + " has no method " + method);
+        if (control.GetComponent<Selectable>() is Selectable selectable && !selectable.interactable)
+            return control.name + " is disabled";
+        MonoBehaviour script = control.GetComponentsInParent<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(method) != null)
+            ?? Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(method) != null)
+            ?? throw new ArgumentException("No script has a method " + method);
+        MethodInfo m = script.GetType().GetMethod(method);
+        ParameterInfo[] ps = m.GetParameters();
+        object[] args = ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
+        if (control.GetComponent<Toggle>() is Toggle toggle && args?[0] is bool on)
+            toggle.isOn = on;
+        if (control.GetComponent<Slider>() is Slider slider && args?[0] is float value)
+            slider.value = value;
+        try { m.Invoke(script, args); }
+        catch (TargetInvocationException e) { Engine.errors.Add(e.InnerException); Console.Error.WriteLine(e.InnerException); }
+        return "";
     }
 
     public static string Show()
@@ -167,9 +168,16 @@ quit";
         foreach (Text t in Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text != "")
                 s.Append(t.name + ": " + t.text + "\n");
+        foreach (Animator a in Object.FindObjectsOfType<Animator>())
+            if (!a.GetComponentInParent<Player>() && !a.GetComponentInParent<Enemy>() && a.Flags().Any())
+                s.Append(a.name + ": " + string.Join(", ", a.Flags()) + "\n");
         foreach (Image i in Object.FindObjectsOfType<Image>())
-            if (i.enabled && i.sprite)
-                s.Append(i.name + ": " + i.sprite.name + "\n");
+            if (i.enabled && (i.sprite || i.fillAmount < 1))
+                s.Append(i.name + ": " + (i.sprite ? i.sprite.name : "filled " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)) + "\n");
+        List<string> things = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is Player || b is Enemy || b is Bat || b is Pickup)
+            .Select(b => b.name.Replace("(Clone)", "") + " at " + (Vector2)b.transform.position).ToList();
+        if (things.Count > 0)
+            s.Append("In play: " + string.Join(", ", things) + "\n");
         foreach (Toggle t in Object.FindObjectsOfType<Toggle>())
             s.Append(t.name + ": " + (t.isOn ? "on" : "off") + (t.interactable ? "" : " (locked)") + "\n");
         foreach (Slider t in Object.FindObjectsOfType<Slider>())

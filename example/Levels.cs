@@ -90,6 +90,7 @@ public static partial class Scenes
         manager.menuAnim = Anim("Menu", null);
         Transform menu = manager.menuAnim.transform;
         manager.adReviveButton = Ui("ReviveButton", menu).Add<Button>();
+        manager.adReviveButton.interactable = false;
         manager.middleScreenTexts = Ui("MiddleScreen", null);
         manager.middleScreenText = Text("MiddleText", manager.middleScreenTexts.transform);
         manager.nextLevelText = "Next level at: ";
@@ -124,9 +125,11 @@ public static partial class Scenes
         Obj("EnemiesWavesSpawner").Add<EnemiesWavesSpawner>();
         for (int i = 0; i < 2; i++)
         {
-            GameObject s = Obj("Spawner" + (i + 1), null, "Spawner", 0, i == 0 ? -20 : 20, 3);
+            GameObject s = Obj("Spawner" + (i + 1), null, "Spawner", 0, i == 0 ? -20 : 20, 1);
             Box(s, 6, 6, true);
-            s.Add<EnemiesSpawner>().enemies = Monsters.Select((m, k) => new EnemyClass { name = m, prefab = monsters[k], spawn = level == 1 || k <= 1 })
+            EnemiesSpawner spawner = s.Add<EnemiesSpawner>();
+            spawner.active = true;
+            spawner.enemies = Monsters.Select((m, k) => new EnemyClass { name = m, prefab = monsters[k], spawn = level == 1 || k <= 1 })
                 .Append(new EnemyClass { name = "Bat", prefab = bat, spawn = level > 0 }).ToArray();
         }
         Scenery(rig);
@@ -144,7 +147,7 @@ public static partial class Scenes
         GameObject spikes = Obj("Spikes", null, "DamageZone", GroundLayer, 0, -3);
         Box(spikes, 10, 1);
         DamageZone zone = spikes.Add<DamageZone>();
-        zone.damage = 30;
+        zone.damage = 50;
         zone.launchVelocity = 2;
 
         GameObject thorns = Obj("Thorns", null, null, 0, -15, 0.5f);

@@ -42,7 +42,7 @@ public static partial class Scenes
 
         MainGameData data = Obj("MainGameData").Add<MainGameData>();
         data.levels.Add(Level("Graveyard", "Level01", 0, 4, 6f, 0.5f, 3f));
-        data.levels.Add(Level("Crypt", "Level02", 10, 6, 5f, 0.5f, 2f));
+        data.levels.Add(Level("Crypt", "Level02", 3, 6, 5f, 0.5f, 2f));
         data.levels.Add(Level("Coming soon", "Level03", 9999, 8, 4f, 0.5f, 2f));
         data.arenas.Add(Arena("Rooftops", "Arena01"));
         data.arenas.Add(Arena("Sewers", "Arena02"));

@@ -67,7 +67,7 @@ public static partial class Scenes
 
     static GameObject PlayerPrefab(int speed, int character)
     {
-        GameObject g = Obj(Characters[character] + " speed " + speed, prefabs, "Player", PlayerLayer);
+        GameObject g = Obj(Characters[character], prefabs, "Player", PlayerLayer);
         Player p = g.Add<Player>().Circle(1f);
         p.playerIndex = character;
         p.monsterBottom = g.Add<Rigidbody2D>();

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetTrigger(string name) { parameters.Remove(name); parameters[name] = true; }
         public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -16,6 +16,9 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
+
+        // the triggers and bools that are set, for the example to show
+        public IEnumerable<string> Flags() => parameters.Where(p => p.Value is true).Select(p => p.Key);
     }
 
     // A silent placeholder with a length.

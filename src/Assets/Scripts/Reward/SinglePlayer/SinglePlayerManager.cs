@@ -119,7 +119,8 @@ public class SinglePlayerManager : MonoBehaviour
 
     public void ReviveBtn()
     {
-
+        menuAnim.SetTrigger("Back");
+        Retry();
     }
 
     public void ReloadCurrentSceneBtn()
