@@ -22,6 +22,7 @@ event OBJECT NAME         an animation event sent to OBJECT
 contact OBJECT OTHER VX VY [PX PY]   a collision between the two, OTHER moving at VX VY relative to OBJECT
 enter|stay|exit OBJECT OTHER [S]     trigger messages between the two (stay: for S seconds)
 move OBJECT X Y           put an object at rest at X Y
+seed N                    seed the random numbers, so that a session plays the same way each time
 show                      the active scene, the music and the texts on screen
 quit";
 
@@ -113,6 +114,9 @@ quit";
                 moved.transform.position = new Vector3(F(2), F(3), 0);
                 foreach (Rigidbody2D body in moved.GetComponentsInChildren<Rigidbody2D>())
                     body.velocity = Vector2.zero;
+                break;
+            case "seed":
+                UnityEngine.Random.InitState(int.Parse(w[1]));
                 break;
             case "show":
                 return Show();

@@ -42,6 +42,8 @@ public class CameraControl : MonoBehaviour {
             transform.position = Vector3.Lerp(transform.position, PlayersAvgPos(trackers), camDamp);
         }
 
+        cam.transform.localPosition = Vector3.Lerp(cam.transform.localPosition, new Vector3(0, 0, cam.transform.localPosition.z), camDamp);
+
         camSize = Mathf.Clamp(cam.orthographicSize - 25, 0, 5);
 
         if (camSize > 0)
@@ -133,6 +135,6 @@ public class CameraControl : MonoBehaviour {
 
     public void CamShake(float _intensity)
     {
-
+        cam.transform.localPosition += new Vector3(Random.Range(-_intensity, _intensity), Random.Range(-_intensity, _intensity), 0);
     }
 }
