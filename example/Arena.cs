@@ -7,7 +7,7 @@ public static partial class Scenes
 {
     static T PickupPrefab<T>(string name) where T : Pickup
     {
-        GameObject g = Obj(name, prefabs);
+        GameObject g = Obj(name, prefabs, "BoostPickup");
         T pickup = g.Add<T>().Circle(1, true);
         g.Add<Animator>();
         pickup.audiosource = Source(g, Clip(name + " taken", 0.5f));
@@ -87,7 +87,7 @@ public static partial class Scenes
         manager.winnerText = Text("Winner", menu);
         manager.playerEndRoundScores = new[] { Text("EndScore1", menu), Text("EndScore2", menu) };
         manager.playerEndRoundIcons = new[] { Ui("EndIcon1", menu), Ui("EndIcon2", menu) };
-        manager.playerWinIcons = Characters.Select(c => Ui(c + " wins", menu)).ToArray();
+        manager.playerWinIcons = Characters.Select(c => Image(c + " wins", menu)).Select(i => { i.sprite = Sprite("Trophy"); return i.gameObject; }).ToArray();
         foreach (GameObject icon in manager.playerWinIcons)
             icon.SetActive(false);
         manager.playerOneScoreLabel = Text("PlayerOneScore", null);

@@ -56,7 +56,7 @@ quit";
         GameObject g = GameObject.Find(names[0]) ?? GameObject.Find(names[0] + "(Clone)") ?? GameObject.FindGameObjectWithTag(names[0])
             ?? throw new ArgumentException("No object named or tagged " + names[0]);
         foreach (string n in names.Skip(1))
-            g = g.transform.Find(n)?.gameObject ?? throw new ArgumentException("No child named " + n);
+            g = (g.transform.Find(n) ?? g.transform.Find(n + "(Clone)"))?.gameObject ?? throw new ArgumentException("No child named " + n);
         return g;
     }
 
@@ -179,7 +179,7 @@ quit";
             if (i.enabled && (i.sprite || i.fillAmount < 1))
                 s.Append(i.name + ": " + (i.sprite ? i.sprite.name : "filled " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)) + "\n");
         List<string> things = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is Player || b is Enemy || b is Bat || b is Pickup)
-            .Select(b => b.name.Replace("(Clone)", "") + " at " + (Vector2)b.transform.position).ToList();
+            .Select(b => b.name + " at " + (Vector2)b.transform.position).ToList();
         if (things.Count > 0)
             s.Append("In play: " + string.Join(", ", things) + "\n");
         foreach (Toggle t in Object.FindObjectsOfType<Toggle>())
@@ -189,6 +189,6 @@ quit";
         foreach (Button b in Object.FindObjectsOfType<Button>())
             if (!b.interactable)
                 s.Append(b.name + ": disabled\n");
-        return s.ToString().TrimEnd();
+        return s.ToString().Replace("(Clone)", "").TrimEnd();
     }
 }
