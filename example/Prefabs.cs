@@ -23,7 +23,7 @@ public static partial class Scenes
         Obj("Stars", sky.transform).Add<SpriteRenderer>();
         Obj("Moon", sky.transform).Add<SpriteRenderer>();
         arenaTile = ArenaTilePrefab();
-        multiArenaTile = MultiArenaTilePrefab();
+        multiArenaTile = TilePrefab<MultiArenaTile>("MultiArenaTile").gameObject;
         players = Enumerable.Range(0, 12).Select(i => PlayerPrefab(i / 4, i % 4)).ToArray();
         MakeWeapons();
         monsters = Enumerable.Range(0, 4).Select(i => MonsterPrefab((EnemyType)i)).ToArray();
@@ -31,30 +31,26 @@ public static partial class Scenes
         MakePickups();
     }
 
-    static GameObject ArenaTilePrefab()
+    // a menu tile: the thumbnail, label and description that ArenaTile and MultiArenaTile fill
+    static T TilePrefab<T>(string name) where T : Component
     {
-        GameObject g = Ui("ArenaTile", prefabs);
-        ArenaTile tile = g.Add<ArenaTile>();
+        GameObject g = Ui(name, prefabs);
+        T tile = g.Add<T>();
         g.Add<Button>();
         Set(tile, "thumbnail", Image("Thumbnail", g.transform));
         Set(tile, "label", Text("Label", g.transform));
         Set(tile, "description", Text("Description", g.transform));
-        tile.lockedImage = Ui("Lock", g.transform);
-        Set(tile, "pointsToUnlockText", Text("PointsToUnlock", tile.lockedImage.transform));
-        tile.highScoreGO = Ui("HighScore", g.transform);
-        Set(tile, "highScoreText", Text("HighScoreText", tile.highScoreGO.transform));
-        return g;
+        return tile;
     }
 
-    static GameObject MultiArenaTilePrefab()
+    static GameObject ArenaTilePrefab()
     {
-        GameObject g = Ui("MultiArenaTile", prefabs);
-        MultiArenaTile tile = g.Add<MultiArenaTile>();
-        g.Add<Button>();
-        Set(tile, "thumbnail", Image("Thumbnail", g.transform));
-        Set(tile, "label", Text("Label", g.transform));
-        Set(tile, "description", Text("Description", g.transform));
-        return g;
+        ArenaTile tile = TilePrefab<ArenaTile>("ArenaTile");
+        tile.lockedImage = Ui("Lock", tile.transform);
+        Set(tile, "pointsToUnlockText", Text("PointsToUnlock", tile.lockedImage.transform));
+        tile.highScoreGO = Ui("HighScore", tile.transform);
+        Set(tile, "highScoreText", Text("HighScoreText", tile.highScoreGO.transform));
+        return tile.gameObject;
     }
 
     static AudioSource Source(GameObject g, AudioClip clip = null)

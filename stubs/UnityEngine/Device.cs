@@ -4,17 +4,14 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
-            frameCount = 0;
+            deltaTime = time = realtimeSinceStartup = 0;
             timeScale = 1;
         }
     }

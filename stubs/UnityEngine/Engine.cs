@@ -80,8 +80,6 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             frame++;
-            Time.frameCount = frame;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;

@@ -14,8 +14,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
         // the triggers and bools that are set, for the example to show
         public IEnumerable<string> Flags() => parameters.Where(p => p.Value is true).Select(p => p.Key);
@@ -58,10 +56,7 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width { get; }
-        public int height { get; }
-
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Material : Object
@@ -103,7 +98,6 @@ namespace UnityEngine
         readonly Vector3[] positions = new Vector3[2];
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class ParticleSystem : Component
@@ -111,7 +105,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour

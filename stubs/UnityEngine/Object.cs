@@ -172,7 +172,7 @@ namespace UnityEngine
 
     public class WaitForEndOfFrame : YieldInstruction { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -199,7 +199,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -211,7 +211,7 @@ namespace UnityEngine
 
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -233,8 +233,6 @@ namespace UnityEngine
 
         internal IEnumerable<Transform> Hierarchy() =>
             new[] { this }.Concat(children.Where(c => !c.destroyed).ToArray().SelectMany(c => c.Hierarchy()));
-
-        public IEnumerator GetEnumerator() => children.Where(c => !c.destroyed).ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform

@@ -60,9 +60,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
-        internal Vector2 World(Vector2 local) => transform.TransformPoint(local + offset);
+        internal Vector2 World(Vector2 local) => transform.TransformPoint(local);
 
         // distance along a unit ray to this shape, 0 from inside, or -1
         internal abstract float Ray(Vector2 origin, Vector2 dir);
@@ -184,8 +183,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; }
-        public Collider2D collider => gameObject.GetComponent<Collider2D>();
-        public Transform transform => gameObject.transform;
         public Vector2 relativeVelocity { get; }
         public ContactPoint2D[] contacts { get; }
 
