@@ -13,19 +13,6 @@ public static class Game
     static Vector2? finger;
     static TouchPhase phase;
 
-    public const string Help = @"wait S                    run S seconds of frames (hold S: the same, finger kept down)
-touch X Y                 put a finger down at screen point X Y (the screen is 1280x720)
-lift                      lift the finger
-key NAME                  press a key for one frame (Escape)
-click OBJECT METHOD [ARG] a button, toggle or slider: it takes ARG, and calls METHOD of a script on it, above it or in the scene
-event OBJECT NAME         an animation event sent to OBJECT
-contact OBJECT OTHER VX VY [PX PY]   a collision between the two, OTHER moving at VX VY relative to OBJECT
-enter|stay|exit OBJECT OTHER [S]     trigger messages between the two (stay: for S seconds)
-move OBJECT X Y           put an object at rest at X Y
-seed N                    seed the random numbers, so that a session plays the same way each time
-show                      the active scene, the music and the texts on screen
-quit";
-
     public static void Boot()
     {
         Engine.Reset();
@@ -124,7 +111,7 @@ quit";
                 Application.Quit();
                 break;
             default:
-                return "Unknown command. The commands:\n" + Help;
+                return "Unknown command: " + w[0] + " (the README lists the commands)";
         }
         return "";
     }

@@ -93,7 +93,7 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 ForEachRunning(b => Call(b, "FixedUpdate"));
-                foreach (Rigidbody2D rb in FindAll<Rigidbody2D>())
+                foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
                     rb.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = frameDelta;
@@ -113,8 +113,6 @@ namespace UnityEngine
             if (sceneToLoad != null)
                 LoadPending();
         }
-
-        static IEnumerable<T> FindAll<T>() => objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
 
         static void StartNew()
         {

@@ -197,8 +197,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         static IEnumerable<Collider2D> Colliders(int layerMask) =>
-            Engine.objects.ToArray().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
-                .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
         {
