@@ -73,9 +73,14 @@ public class MenuTests : GameTest
         Assert.Equal(2, MainGameManager.instance.speedSelected);
         Assert.False(MainGameManager.instance.bulletTimeEffect);
         ToMainMenu();
-        Assert.Equal(-20, Find<Options>("Options").musicSlider.value);
+        Options options = Find<Options>("Options");
+        Assert.Equal(-20, options.musicSlider.value);
         Assert.True(Scenes.mixer.GetFloat("MusicVolume", out float music) && music == -20);
         Assert.False(MainGameManager.instance.bulletTimeEffect);
+        // the restored choices are shown: the speed's toggle on and locked, bullet time off
+        Assert.Equal(new[] { false, false, true }, options.speedToggles.Select(t => t.isOn));
+        Assert.Equal(new[] { true, true, false }, options.speedToggles.Select(t => t.interactable));
+        Assert.False(options.bulletTimeToggle.isOn);
     }
 
     [Theory]
@@ -127,10 +132,18 @@ public class MenuTests : GameTest
         Run("click Drawer LevelChangeBtn -1");
         Assert.False(drawer.startButton.interactable);
 
+        Run("click Drawer LevelChangeBtn 1", "click Drawer LevelChangeBtn 1", "click Drawer PointerDown", "wait 0.1");
+        drawer.layout.localPosition = new Vector3(-660, 0, 0);
+        Run("wait 0.1", "click Drawer PointerUp");
+        Assert.Equal(-1, drawer.currentLevelIndex);
+        Assert.False(drawer.startButton.interactable);
+        Assert.Equal("StartButton is disabled", Run("click StartButton StartLevel"));
+
         Run("click Drawer PointerDown", "wait 0.1");
         drawer.layout.localPosition = new Vector3(-260, 0, 0);
         Run("wait 0.1", "click Drawer PointerUp");
         Assert.Equal(0, drawer.currentLevelIndex);
+        Assert.True(drawer.startButton.interactable);
 
         Run("click SinglePlayerMenu StartLevel", "wait 3.1");
         Assert.Equal("Level01", Scene);

@@ -52,6 +52,7 @@ public class Options : MonoBehaviour {
 
     public void ChangeSpeed(int _speed) {
         PlayerPrefs.SetInt("Speed", _speed);
+        speedToggles[_speed].isOn = true;
 
         for (int i = 0; i < speedToggles.Length; ++i)
         {
@@ -89,6 +90,7 @@ public class Options : MonoBehaviour {
     public void BulletTime(bool _b)
     {
         PlayerPrefs.SetInt("BulletTime", _b ? 1 : 0);
+        bulletTimeToggle.isOn = _b;
         MainGameManager.instance.bulletTimeEffect = _b;
     }
     #endregion

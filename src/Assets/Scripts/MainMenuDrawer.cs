@@ -51,6 +51,7 @@ public class MainMenuDrawer : MonoBehaviour
         pointerDown = false;
         currentLevelIndex = Mathf.Round((xPosition - tileWidth / 2) / tileWidth) + 1;
         SetDesiredPos(currentLevelIndex);
+        LevelChangeBtn(0);
     }
 
     public void LevelChangeBtn(int _dir)
