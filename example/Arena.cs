@@ -104,6 +104,7 @@ public static partial class Scenes
         Hud(1);
         Hud(2);
         Ground();
+        Spikes();
 
         BoostSpawner boosts = Obj("BoostSpawner", null, null, 0, 0, 12).Add<BoostSpawner>();
         boosts.timeBeforeFirstSpawn = 5;

@@ -135,6 +135,16 @@ public static partial class Scenes
         Scenery(rig);
     }
 
+    // a hazard that hurts, then kills without an attacker
+    static void Spikes()
+    {
+        GameObject spikes = Obj("Spikes", null, "DamageZone", GroundLayer, 0, -3);
+        Box(spikes, 10, 1);
+        DamageZone zone = spikes.Add<DamageZone>();
+        zone.damage = 50;
+        zone.launchVelocity = 2;
+    }
+
     // teleport, damage, parallax and ambient sound
     static void Scenery(Transform rig)
     {
@@ -144,11 +154,7 @@ public static partial class Scenes
         t.teleportEffect = flash;
         t.destination = Obj("TeleportExit", null, null, 0, 25, 10).transform;
 
-        GameObject spikes = Obj("Spikes", null, "DamageZone", GroundLayer, 0, -3);
-        Box(spikes, 10, 1);
-        DamageZone zone = spikes.Add<DamageZone>();
-        zone.damage = 50;
-        zone.launchVelocity = 2;
+        Spikes();
 
         GameObject thorns = Obj("Thorns", null, null, 0, -15, 0.5f);
         Box(thorns, 2, 1, true);
@@ -172,7 +178,8 @@ public static partial class Scenes
         ambient.maxVol = 0.8f;
 
         GameObject torch = Obj("Torch");
-        Source(torch, Clip("Torch crackle", 2)).loop = true;
+        AudioSource crackle = Source(torch, Clip("Torch crackle", 2));
+        crackle.loop = crackle.playOnAwake = true;
         torch.Add<PitchRandomiser>().variationPercentage = 20;
     }
 }

@@ -178,6 +178,7 @@ public static partial class Scenes
         Box(g, 1, 2);
         e.enemyType = type;
         e.rb = g.Add<Rigidbody2D>();
+        e.rb.drag = 1;
         e.anim = g.Add<Animator>();
         e.rayPoint = Obj("RayPoint", g.transform, null, 0, 0.4f, 0.5f).transform;
         e.groundPoint = Obj("GroundPoint", g.transform, null, 0, 0.8f, -1.5f).transform;

@@ -69,8 +69,7 @@ public class ArenaTests : GameTest
         Assert.Equal(Game.Find("SpawnPoint3").transform.position, Frank.transform.position);
         Bob.Death(Vector2.zero, 10);
         Assert.Contains("PlayerOneScore: 0", Run("show"));
-        Run("wait 1");
-        Frank.Death(Vector2.zero, 10);
+        Run("wait 1", "contact Spikes Frank 0 -10", "contact Spikes Frank 0 -10");
         Assert.Contains("PlayerTwoScore: -1", Run("show"));
     }
 
@@ -84,8 +83,10 @@ public class ArenaTests : GameTest
             Find<Player>(loser).Death(Vector2.zero, 0);
         Run("wait 58");
         GameObject field = Object.Instantiate(Scenes.pickups[4].GetComponent<ForceFieldPickup>().forceField, Bob.transform);
+        // a line of death still spinning at the end, its laser sound not yet on
+        Run("wait 1.5");
         Spawn(Scenes.pickups[1].GetComponent<LineOfDeathPickup>().prefab, 0, 20).GetComponent<LineOfDeath>().castLayer = 0;
-        Run("wait 2.1");
+        Run("wait 0.6");
         string screen = Run("show");
         Assert.Contains("Winner: " + text, screen);
         Assert.Equal(loser != "Bob", Game.Find("Menu/Bob wins").activeSelf);
@@ -95,11 +96,13 @@ public class ArenaTests : GameTest
         Assert.Contains("Menu: MPRoundEnd", screen);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(0, field.GetComponent<AudioSource>().volume);
-        Assert.Equal(0, Object.FindObjectsOfType<LineOfDeath>()[0].GetComponentInChildren<AudioSource>().volume);
+        Assert.Equal(0, Object.FindObjectsOfType<LineOfDeath>()[0].GetComponentInChildren<AudioSource>(true).volume);
 
         Run("click _MPCamRig PlayJingle");
         Assert.Contains("Sounds: Jingle Win", Run("show"));
         Assert.DoesNotContain("Music", Run("show"));
+        Run("click _MPCamRig ReplayMatch", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

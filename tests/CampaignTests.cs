@@ -13,14 +13,26 @@ public class CampaignTests : GameTest
 
     static int Alive(string name) => Object.FindObjectsOfType<Enemy>().Count(e => e.name.StartsWith(name));
 
+    // a two-player match with Bob as player two leaves index 2 in his shared prefab
+    static void ArenaMatchWithBobAsPlayerTwo()
+    {
+        ToMainMenu();
+        Open("_MultiplayerMenu");
+        Run("click MultiplayerMenu PlayerOneBtn", "click MultiplayerMenu PlayerTwoBtn", "click MultiplayerMenu PlayerTwoBtn",
+            "click MultiplayerMenu StartMatch", "wait 3.1");
+    }
+
     [Fact]
     public void TutorialOpensThePortalSpawnsTheMonsterAndEndsOnTheKill()
     {
         PlayerPrefs.SetInt("Speed", 2);
-        ToMainMenu();
+        ArenaMatchWithBobAsPlayerTwo();
+        Open("_MainMenu");
         Run("click MainMenuCanvas StartGame", "wait 3.2");
         Assert.Equal("_Tutorial", Scene);
         Assert.Equal(Scenes.players[8].GetComponent<Player>().yJumpForce, Bob.yJumpForce);
+        Run("enter Bob/GroundTrigger Ground", "touch 300 300", "hold 0.3", "lift");
+        Assert.True(Bob.monsterBottom.velocity.y > 0);
 
         Run("stay TutorialEvent Bob 1.5", "exit TutorialEvent Bob", "stay TutorialEvent Bob 1.5");
         Assert.DoesNotContain("Portal", Run("show"));
@@ -41,7 +53,8 @@ public class CampaignTests : GameTest
         Assert.Equal(0, Alive("Skeleton"));
         Run("stay TutorialSpawner Bob 1.1", "wait 0.1");
         Assert.Equal(1, Alive("Skeleton"));
-        Run("contact Skeleton Bob 0 -8", "wait 0.1");
+        // a soft landing on its head kills it too
+        Run("move Bob 15 4", "contact Skeleton Bob 0 -1", "wait 0.1");
         Assert.Equal(0, Alive("Skeleton"));
         Assert.Contains("TutorialEndCanvas: Activate", Run("show"));
         Find<Animator>("PauseMenu").ResetTrigger("OptionsOn");
@@ -77,7 +90,9 @@ public class CampaignTests : GameTest
     [Fact]
     public void TouchChargesJumpsHopsAndFlaps()
     {
-        Play("Level01");
+        ArenaMatchWithBobAsPlayerTwo();
+        Open("_SingleplayerMenu");
+        Open("Level01");
         Run("enter Bob/GroundTrigger Ground", "touch 300 300", "hold 0.3");
         Assert.InRange(Bob.jumpBarTr.localScale.y, 0.2f, 0.35f);
         Run("lift");
@@ -142,16 +157,20 @@ public class CampaignTests : GameTest
         Find<EnemiesWavesSpawner>("EnemiesWavesSpawner").enabled = false;
         Enemy skeleton = Spawn(0, 6).GetComponent<Enemy>();
         int direction = skeleton.direction;
-        Run("enter Skeleton/WallTrigger Ground");
+        // a wall, then the platform's edge (a ledge): each turns the monster and it walks back
+        Run("enter Skeleton/WallTrigger Ground", "wait 1");
         Assert.Equal(-direction, skeleton.direction);
-        Run("move Skeleton 6 10", "wait 0.1");
-        Assert.Equal(-direction, skeleton.direction);
-        Run("wait 1");
+        Assert.True(skeleton.rb.velocity.x * direction < 0);
+        Run("move Skeleton 10 7.25", "wait 2");
         Assert.Equal(direction, skeleton.direction);
+        Assert.True(skeleton.rb.velocity.x * direction > 0);
 
-        Run("move Skeleton 6 1", "stay Skeleton/RangeTrigger Bob", "wait 2.5");
-        Assert.True(Find<Animator>("Skeleton").GetBool("Attack"));
+        // it chases the player it sees, and turns back once past
+        Run("move Skeleton 6 1", "stay Skeleton/RangeTrigger Bob", "wait 1");
         Assert.True(skeleton.rb.velocity.x < 0);
+        Run("wait 1.5");
+        Assert.True(Find<Animator>("Skeleton").GetBool("Attack"));
+        Assert.True(skeleton.rb.velocity.x > 0);
 
         Run("event Skeleton SpearThrow", "event Skeleton PlayAttackSound");
         Assert.Contains("Skeleton attack", Run("show"));
@@ -222,7 +241,8 @@ public class CampaignTests : GameTest
         Assert.True(SinglePlayerManager.instance.adReviveButton.interactable);
 
         // the one revive: the round goes on with the score kept
-        Run("click Menu/ReviveButton ReviveBtn", "wait 0.2");
+        Assert.Equal("ReviveButton is disabled", Run("click Menu/ReviveButton ReviveBtn", "click Menu/ReviveButton ReviveBtn", "wait 0.2"));
+        Assert.Single(Object.FindObjectsOfType<Player>());
         Assert.Contains("Menu: MatchEnd, Back", Run("show"));
         Assert.Equal(new Vector3(0, 1.5f, 0), Bob.transform.position);
         SinglePlayerManager.instance.ChangeMonsterScore(1);

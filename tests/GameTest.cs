@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +12,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         PlayerPrefs.FilePath = prefs;
+        // a new run of the game: the scripts' singletons start empty, as in a new process
+        foreach (Type t in typeof(Player).Assembly.GetTypes())
+            t.GetField("instance", BindingFlags.Static | BindingFlags.Public)?.SetValue(null, null);
         UnityEngine.Random.InitState(7);
         Game.Boot();
     }

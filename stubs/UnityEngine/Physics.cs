@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine: plain 2D physics. Bodies move by their velocities on each fixed step;
-// there is no gravity and no contact solving: the example sends the contacts that Unity's physics would.
+// A stand-in for the Unity engine: plain 2D physics. Bodies move by their velocities on each fixed step, slowed by
+// their linear drag; there is no gravity and no contact solving: the example sends the contacts that Unity's physics would.
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -12,6 +12,7 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public float mass { get; set; } = 1;
+        public float drag { get; set; }
         public bool simulated { get; set; } = true;
 
         public RigidbodyType2D bodyType
@@ -47,6 +48,8 @@ namespace UnityEngine
         {
             if (!simulated || type == RigidbodyType2D.Static)
                 return;
+            if (type == RigidbodyType2D.Dynamic)
+                velocity /= 1 + drag * dt;
             if (moveTo != null)
                 transform.position = new Vector3(moveTo.Value.x, moveTo.Value.y, transform.position.z);
             else

@@ -213,7 +213,8 @@ public class Enemy : MonoBehaviour {
 
 					if (transform.position.y + 1 < collision.gameObject.transform.position.y) {
 
-						AudioPopups.instance.PlayerScore(grounded);
+						if (MainGameManager.instance.currentGameType == MainGameManager.GameType.Campain)
+							AudioPopups.instance.PlayerScore(grounded);
 						Death(new Vector2(Random.Range(-collision.relativeVelocity.y * 100, collision.relativeVelocity.y * 100), 0), true);
 
 						return;

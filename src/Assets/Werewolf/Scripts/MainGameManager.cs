@@ -216,7 +216,7 @@ public class MainGameManager : MonoBehaviour
 		LineOfDeath[] lineOfDeathArray = FindObjectsOfType<LineOfDeath>();
 		for (int i = 0; i < lineOfDeathArray.Length; i++)
 		{
-            lineOfDeathArray[i].GetComponentInChildren<AudioSource>().volume = 0f;
+            lineOfDeathArray[i].GetComponentInChildren<AudioSource>(true).volume = 0f;
         }
 		ForceField[] forceFieldArray = FindObjectsOfType<ForceField>();
         for (int i = 0; i < forceFieldArray.Length; i++)

@@ -51,6 +51,7 @@ public class SinglePlayerManager : MonoBehaviour
     void Start ()
     {
         musicManager = MusicManager.instance;
+        playerPrefab[MainGameManager.instance.speedSelected].GetComponent<Player>().m_playerIndex = 0;
         GameObject clone = Instantiate(playerPrefab[MainGameManager.instance.speedSelected], startPoint.position, startPoint.rotation);
         player = clone.GetComponent<Player>();
         player.m_playerIndex = 0;
@@ -120,6 +121,7 @@ public class SinglePlayerManager : MonoBehaviour
     public void ReviveBtn()
     {
         menuAnim.SetTrigger("Back");
+        adReviveButton.interactable = false;
         Retry();
     }
 

@@ -21,6 +21,7 @@ public class TutorialManager : MonoBehaviour
 
     void Start()
     {
+        playerPrefab[MainGameManager.instance.speedSelected].GetComponent<Player>().m_playerIndex = 0;
         GameObject clone = Instantiate(playerPrefab[MainGameManager.instance.speedSelected], startPoint.position, startPoint.rotation);
         player = clone.GetComponent<Player>();
         startPoint.SetParent(null);
