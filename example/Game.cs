@@ -10,13 +10,12 @@ using UnityEngine.UI;
 public static class Game
 {
     public const float FrameTime = 0.02f;
-    static Vector2? finger;
-    static TouchPhase phase;
+    static readonly List<Touch> fingers = new List<Touch>();
 
     public static void Boot()
     {
         Engine.Reset();
-        finger = null;
+        fingers.Clear();
         Scenes.Register();
         Engine.Load("_Boot");
     }
@@ -29,11 +28,11 @@ public static class Game
 
     static void Frame()
     {
-        Input.touches = finger == null ? new Touch[0] : new[] { new Touch { position = finger.Value, phase = phase } };
+        Input.touches = fingers.ToArray();
         Engine.Step(FrameTime);
-        if (phase == TouchPhase.Ended)
-            finger = null;
-        phase = TouchPhase.Stationary;
+        fingers.RemoveAll(f => f.phase == TouchPhase.Ended);
+        for (int i = 0; i < fingers.Count; i++)
+            fingers[i] = new Touch { position = fingers[i].position, phase = TouchPhase.Stationary };
     }
 
     // by name, an optional "(Clone)" left off, or by tag, or as a path of names
@@ -60,12 +59,12 @@ public static class Game
                 Wait(F(1));
                 break;
             case "touch":
-                finger = new Vector2(F(1), F(2));
-                phase = TouchPhase.Began;
+                fingers.Add(new Touch { position = new Vector2(F(1), F(2)), phase = TouchPhase.Began });
                 Frame();
                 break;
             case "lift":
-                phase = TouchPhase.Ended;
+                if (fingers.Count > 0)
+                    fingers[^1] = new Touch { position = fingers[^1].position, phase = TouchPhase.Ended };
                 Frame();
                 break;
             case "key":

@@ -54,6 +54,11 @@ public class ArenaTests : GameTest
         Assert.Equal(Frank, Find<MultiplayerControls>("_MPCamRig").player1);
         Run("enter Frank/GroundTrigger Ground", "touch 1000 600", "hold 0.3", "lift");
         Assert.True(Frank.monsterBottom.velocity.y > 5);
+
+        // one finger held on Frank's side while Bob's comes and goes: Bob jumps
+        Run("enter Bob/GroundTrigger Ground", "touch 1000 600", "hold 0.2", "touch 300 200", "hold 0.3", "lift");
+        Assert.True(Bob.monsterBottom.velocity.y > 5);
+        Run("lift");
     }
 
     [Fact]

@@ -138,8 +138,12 @@ public class CampaignTests : GameTest
         Assert.All(enemies, e => Assert.True(e.enemyType == EnemyType.Skeleton || e.enemyType == EnemyType.Rabbit));
         Run("wait 10");
         Assert.Equal(4, Object.FindObjectsOfType<Enemy>().Length);
+        // with the player in both spawners nothing spawns and the game runs on; a free one spawns again
+        Run("stay Spawner2 Bob/Head");
         enemies[0].Death(Vector2.zero, false);
-        Run("wait 4.1");
+        Assert.True(Task.Run(() => Run("wait 4.1")).Wait(10000));
+        Assert.Equal(3, Object.FindObjectsOfType<Enemy>().Length);
+        Run("exit Spawner2 Bob/Head", "wait 4.1");
         Assert.Equal(4, Object.FindObjectsOfType<Enemy>().Length);
     }
 
@@ -306,7 +310,13 @@ public class CampaignTests : GameTest
         Open("Level01");
         Run("click _SPCamRig BackToMain", "wait 3.2");
         Assert.Equal("_MainMenu", Scene);
-        Open("Level01");
+        // the last level in the list: nothing to unlock and no next level
+        MainGameData.instance.levels.RemoveAt(2);
+        Open("Level02");
+        SinglePlayerManager.instance.ChangeMonsterScore(1);
+        SinglePlayerManager.instance.MatchEnd(false);
+        Assert.Contains("MatchEnd: New high score!", Run("show"));
+        Assert.False(SinglePlayerManager.instance.nextButton.activeSelf);
         Run("click _SPCamRig QuitGame");
         Assert.True(Engine.quitRequested);
     }

@@ -94,10 +94,12 @@ public class SceneryTests : GameTest
         AudioPopups.instance.ResetEffects();
         Assert.Equal(1, Time.timeScale);
 
-        // a long flight, but not right after a teleport
-        Run("wait 3", "enter Teleport Bob", "move Bob 0 100", "wait 0.1");
+        // a long flight, but not right after a teleport, even with a kill popup in between
+        Run("wait 6", "enter Teleport Bob", "move Bob 0 100", "wait 0.1");
+        Spawn<Enemy>(Scenes.monsters[0], 8, 1);
+        Run("contact Skeleton Bob 0 -8");
         Assert.DoesNotContain("Frequent flyer", Run("show"));
-        Run("wait 2", "move Bob 0 1.5", "wait 0.1");
+        Run("wait 3", "move Bob 0 1.5", "wait 0.1");
         Assert.Contains("Frequent flyer", Run("show"));
     }
 
@@ -133,6 +135,10 @@ public class SceneryTests : GameTest
         Assert.InRange(Math.Abs(shaken.x), 0, 0.8f);
         Run("wait 3");
         Assert.Equal(new Vector3(0, 0, -10), control.cam.transform.localPosition);
+
+        // the first tracker destroyed while still listed (Retry takes the player away): the camera follows the next one
+        Run("click _SPCamRig Retry", "wait 0.2", "move Bob 20 10", "wait 3");
+        Assert.Equal(20, control.transform.position.x, 0);
     }
 
     [Fact]

@@ -154,13 +154,17 @@ namespace UnityEngine
             Engine.Routine r = new Engine.Routine { owner = this, body = routine };
             routines.Add(r);
             Engine.Resume(r);
-            return new Coroutine();
+            return new Coroutine { routine = r };
         }
+
+        public void StopCoroutine(Coroutine routine) { routines.Remove(routine.routine); }
 
         public void StopAllCoroutines() { routines.Clear(); }
     }
 
-    public class Coroutine { }
+    public class Coroutine { internal Engine.Routine routine; }
+
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     public class YieldInstruction { }
 
@@ -189,7 +193,12 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
+            get
+            {
+                if (destroyed)
+                    throw new MissingReferenceException("The object of type 'Transform' has been destroyed");
+                return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
+            }
             set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
         }
 

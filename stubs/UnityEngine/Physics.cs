@@ -134,8 +134,6 @@ namespace UnityEngine
     {
         public Vector2[] points { get; set; } = new Vector2[0];
 
-        public int GetTotalPointCount() => points.Length;
-
         internal override Vector2[] Corners() => points;
     }
 

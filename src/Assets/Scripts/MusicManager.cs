@@ -128,7 +128,7 @@ public class MusicManager : MonoBehaviour {
         }
 
         sfxSource.Play();
-        Destroy(sfxSource, _clip.length);
+        Destroy(sfxSource, _clip.length / sfxSource.pitch);
     }
 
     public enum MusicType

@@ -67,7 +67,7 @@ public class EnemiesWavesSpawner : MonoBehaviour {
 
 	private void SpawnEnemy() {
 
-		if (currentEnemiesCount < maxEnemiesCount) {
+		if (currentEnemiesCount < maxEnemiesCount && spawners.Exists(_spawner => _spawner.active)) {
 
 			currentEnemiesCount++;
 

@@ -363,7 +363,7 @@ public class Enemy : MonoBehaviour {
 		_atkSound.pitch = Random.Range(0.9f, 1.1f);
 		_atkSound.Play();
 
-		Destroy(_atkSound, attackSound.length);
+		Destroy(_atkSound, attackSound.length / _atkSound.pitch);
 	}
 
 	private void Bite() {

@@ -23,7 +23,7 @@ public class PolygonFill : MonoBehaviour
 
         int totalPointCount = 0;
 
-        totalPointCount = pc2.GetTotalPointCount();
+        totalPointCount = pc2.points.Length;
 
         MeshFilter mf;
         mf = GetComponent<MeshFilter>();

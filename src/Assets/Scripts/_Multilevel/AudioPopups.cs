@@ -34,6 +34,7 @@ public class AudioPopups : MonoBehaviour {
     [SerializeField]
     bool audioBusy;
     bool teleported;
+    Coroutine audioBusyReset;
 
     float currentSpeed = 1.0f;
 
@@ -192,8 +193,9 @@ public class AudioPopups : MonoBehaviour {
         asSingle.Play();
         Destroy(asSingle, time);
 
-        StopAllCoroutines();
-        StartCoroutine(AudioBusyReset(time));
+        if (audioBusyReset != null)
+            StopCoroutine(audioBusyReset);
+        audioBusyReset = StartCoroutine(AudioBusyReset(time));
     }
 
     void OthersPopup(AudioClip[] _clips, bool _playOnAudioBusy)
@@ -227,8 +229,9 @@ public class AudioPopups : MonoBehaviour {
         asSingle.Play();
         Destroy(asSingle, time);
 
-        StopAllCoroutines();
-        StartCoroutine(AudioBusyReset(time));
+        if (audioBusyReset != null)
+            StopCoroutine(audioBusyReset);
+        audioBusyReset = StartCoroutine(AudioBusyReset(time));
 
     }
 

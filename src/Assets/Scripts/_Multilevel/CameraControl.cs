@@ -35,6 +35,8 @@ public class CameraControl : MonoBehaviour {
 
     private void FixedUpdate()
     {
+        trackers.RemoveAll(item => item == null);
+
         if(trackers.Count > 0)
         {
             cam.orthographicSize = Mathf.Lerp(cam.orthographicSize, CalculateZoom(trackers) + camPadding, zoomDamp);

@@ -139,9 +139,9 @@ public class Player : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            if (Input.touches[0].phase == TouchPhase.Began)
+            for (int i = 0; i < Input.touchCount; i++)
             {
-                for (int i = 0; i < Input.touchCount; i++)
+                if (Input.touches[i].phase == TouchPhase.Began)
                 {
                     if (CheckTouchPos(Input.touches[i]) == m_playerIndex)
                     {
@@ -153,9 +153,9 @@ public class Player : MonoBehaviour
         }
         if (Input.touchCount > 0)
         {
-            if (Input.touches[0].phase == TouchPhase.Stationary || Input.touches[0].phase == TouchPhase.Moved)
+            for (int i = 0; i < Input.touchCount; i++)
             {
-                for (int i = 0; i < Input.touchCount; i++)
+                if (Input.touches[i].phase == TouchPhase.Stationary || Input.touches[i].phase == TouchPhase.Moved)
                 {
                     if (CheckTouchPos(Input.touches[i]) == m_playerIndex)
                     {
@@ -166,9 +166,9 @@ public class Player : MonoBehaviour
         }
         if (Input.touchCount > 0)
         {
-            if (Input.touches[0].phase == TouchPhase.Ended)
+            for (int i = 0; i < Input.touchCount; i++)
             {
-                for (int i = 0; i < Input.touchCount; i++)
+                if (Input.touches[i].phase == TouchPhase.Ended)
                 {
                     if (CheckTouchPos(Input.touches[i]) == m_playerIndex)
                     {

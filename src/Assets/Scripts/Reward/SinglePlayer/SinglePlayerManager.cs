@@ -155,7 +155,7 @@ public class SinglePlayerManager : MonoBehaviour
     IEnumerator RespawnPlayer()
     {
         yield return new WaitForSeconds(0.1f);
-        Instantiate(playerPrefab[MainGameManager.instance.speedSelected], startPoint.position, startPoint.rotation);
+        player = Instantiate(playerPrefab[MainGameManager.instance.speedSelected], startPoint.position, startPoint.rotation).GetComponent<Player>();
     }
 
     public void QuitGame()
@@ -173,8 +173,9 @@ public class SinglePlayerManager : MonoBehaviour
 
         matchScore.text = score.ToString();
 
-        bool nextUnlocked = MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].unlocked;
-        int nextUnlockScore = MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].scoreToUnlock;
+        bool lastLevel = MainGameManager.instance.currentLevelIndex == MainGameData.instance.levels.Count - 1;
+        bool nextUnlocked = lastLevel || MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].unlocked;
+        int nextUnlockScore = lastLevel ? 0 : MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].scoreToUnlock;
         int currentHighScore = MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex].highScore;
 
         if(!nextUnlocked && score >= nextUnlockScore)
@@ -196,7 +197,7 @@ public class SinglePlayerManager : MonoBehaviour
         else if (nextUnlocked && score > currentHighScore)
         {
             matchEnd.text = newHighScore;
-            nextButton.SetActive(true);
+            nextButton.SetActive(!lastLevel);
             musicManager.StopMusic();
             musicManager.PlaySFX(MusicManager.SoundType.jingleWin);
             DeadBobIcon(true);
@@ -204,7 +205,7 @@ public class SinglePlayerManager : MonoBehaviour
         else
         {
             matchEnd.text = youCanDoBetter;
-            nextButton.SetActive(true);
+            nextButton.SetActive(!lastLevel);
             musicManager.StopMusic();
             musicManager.PlaySFX(MusicManager.SoundType.jingleLost);
             DeadBobIcon(false);
@@ -213,7 +214,7 @@ public class SinglePlayerManager : MonoBehaviour
         if (score > MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex].highScore)
             MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex].highScore = score;
 
-        if(score >= MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].scoreToUnlock)
+        if(!lastLevel && score >= MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].scoreToUnlock)
             MainGameData.instance.levels[MainGameManager.instance.currentLevelIndex + 1].unlocked = true;
 
         audioPopups.ResetEffects();
