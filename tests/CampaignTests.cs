@@ -122,7 +122,7 @@ public class CampaignTests : GameTest
     }
 
     [Fact]
-    public void WavesSpawnFromFreeSpawnersUpToTheMaximum()
+    public async Task WavesSpawnFromFreeSpawnersUpToTheMaximum()
     {
         Play("Level01");
         Run("wait 3");
@@ -141,7 +141,7 @@ public class CampaignTests : GameTest
         // with the player in both spawners nothing spawns and the game runs on; a free one spawns again
         Run("stay Spawner2 Bob/Head");
         enemies[0].Death(Vector2.zero, false);
-        Assert.True(Task.Run(() => Run("wait 4.1")).Wait(10000));
+        await Task.Run(() => Run("wait 4.1")).WaitAsync(TimeSpan.FromSeconds(10));
         Assert.Equal(3, Object.FindObjectsOfType<Enemy>().Length);
         Run("exit Spawner2 Bob/Head", "wait 4.1");
         Assert.Equal(4, Object.FindObjectsOfType<Enemy>().Length);
