@@ -9,7 +9,7 @@ public class MenuHighlight : MonoBehaviour
 
 	private void Awake()
 	{
-        audioSource =  gameObject.AddComponent<AudioSource>() as AudioSource;
+        audioSource = gameObject.AddComponent<AudioSource>();
         audioSource.playOnAwake = false;
         audioSource.outputAudioMixerGroup = mixer;
         audioSource.clip = clip;

@@ -33,7 +33,7 @@ public class SinglePlayerMenu : MonoBehaviour
         for (int i = 0; i < MainGameData.instance.levels.Count; i++)
         {
             layoutObject.GetComponent<RectTransform>().sizeDelta += new Vector2(tileWidth + spacesBetweenTiles, 0);
-            GameObject clone = Instantiate(arenaTile, layoutObject.transform) as GameObject;
+            GameObject clone = Instantiate(arenaTile, layoutObject.transform);
             ArenaTile cloneScript = clone.GetComponent<ArenaTile>();
             cloneScript.labelString = MainGameData.instance.levels[i].label;
             cloneScript.descriptionString = MainGameData.instance.levels[i].description;
