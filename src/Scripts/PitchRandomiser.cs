@@ -7,7 +7,6 @@ public class PitchRandomiser : MonoBehaviour {
 
     void Awake () {
         AudioSource audio = GetComponent<AudioSource>();
-        float temp = (Random.Range(-variationPercentage, variationPercentage) * 0.01f);
-        audio.pitch += audio.pitch * temp;
+        audio.pitch += audio.pitch * (Random.Range(-variationPercentage, variationPercentage) * 0.01f);
     }
 }

@@ -21,12 +21,9 @@ public class PolygonFill : MonoBehaviour
         mr.sortingLayerName = sortingLayer;
         mr.sortingOrder = sortingLayerOrder;
 
-        int totalPointCount = 0;
+        int totalPointCount = pc2.points.Length;
 
-        totalPointCount = pc2.points.Length;
-
-        MeshFilter mf;
-        mf = GetComponent<MeshFilter>();
+        MeshFilter mf = GetComponent<MeshFilter>();
 
         Mesh m = new Mesh();
 

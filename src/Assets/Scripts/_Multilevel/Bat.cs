@@ -167,12 +167,10 @@ public class Bat : MonoBehaviour {
                 else if (c.GetComponentInParent<Player>())
                 {
                     Player p = c.GetComponentInParent<Player>();
-                    float getHurt = 1;
 
                     if(p.health > damage * multi)
                     {
-                        getHurt = damage * multi;
-                        p.Hit(getHurt);
+                        p.Hit(damage * multi);
                     }
                     else
                     {
@@ -207,7 +205,7 @@ public class Bat : MonoBehaviour {
             limbsRbs[i].AddTorque(Random.Range(-50f, 50f));
         }
 
-        GameObject trackerGO = Instantiate(trackerPrefab, transform.position, Quaternion.identity);
+        Instantiate(trackerPrefab, transform.position, Quaternion.identity);
         camControl.AddRemoveTracker(false, tracker);
 
         if (_playerKill)

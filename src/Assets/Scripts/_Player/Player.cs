@@ -433,14 +433,13 @@ public class Player : MonoBehaviour
             y = maxInstantJump.y;
         }
 
-        Vector2 instantJumpForceTEMP = new Vector2(x, y);
         if (instantJumpCounter < instantJumpTime)
         {
             RandomiseSound(audioSource, 1, 1);
             audioSource.Play();
             GameObject dust = Instantiate(dustKick, dustSpawn.position, Quaternion.identity);
             Destroy(dust, 1);
-            monsterBottom.AddRelativeForce(instantJumpForceTEMP);
+            monsterBottom.AddRelativeForce(new Vector2(x, y));
 
             if (manager.currentGameType == MainGameManager.GameType.Campain)
             {
