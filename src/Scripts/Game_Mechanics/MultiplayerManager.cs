@@ -55,15 +55,13 @@ public class MultiplayerManager : MonoBehaviour {
         musicManager = MusicManager.instance;
 
         // spawn players
-        int temp = Random.Range(0, playerSpawnPoints.Count);
-        Instantiate(manager.playerOne, playerSpawnPoints[temp].position, Quaternion.identity);
-        int temp2 = temp;
-        while(
-            temp2 == temp
-            ) {
-            temp2 = Random.Range(0, playerSpawnPoints.Count);
+        int playerOneSpawn = Random.Range(0, playerSpawnPoints.Count);
+        Instantiate(manager.playerOne, playerSpawnPoints[playerOneSpawn].position, Quaternion.identity);
+        int playerTwoSpawn = playerOneSpawn;
+        while(playerTwoSpawn == playerOneSpawn) {
+            playerTwoSpawn = Random.Range(0, playerSpawnPoints.Count);
         }
-        Instantiate(manager.playerTwo, playerSpawnPoints[temp2].position, Quaternion.identity);
+        Instantiate(manager.playerTwo, playerSpawnPoints[playerTwoSpawn].position, Quaternion.identity);
 
         timer = roundLength * 60;
 

@@ -58,8 +58,8 @@ public class BoostSpawner : MonoBehaviour {
         if (timer < 0)
         {
             timer = timeBetweenRespawns;
-            GameObject flashbng = Instantiate(flash, transform.position, transform.rotation);
-            Destroy(flashbng, 1.0f);
+            GameObject flashClone = Instantiate(flash, transform.position, transform.rotation);
+            Destroy(flashClone, 1.0f);
             SpawnBoost();
         }
     }

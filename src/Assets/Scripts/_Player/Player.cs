@@ -254,11 +254,11 @@ public class Player : MonoBehaviour
 
             anim.SetTrigger("Land");
 
-            Vector2 killForceZ = new Vector2(collision.relativeVelocity.x * -killJumpForce, collision.relativeVelocity.y * killJumpForce);
+            Vector2 killForce = new Vector2(collision.relativeVelocity.x * -killJumpForce, collision.relativeVelocity.y * killJumpForce);
 
-            killForceZ = Vector2.ClampMagnitude(killForceZ, maxKillJumpForce * 5);
+            killForce = Vector2.ClampMagnitude(killForce, maxKillJumpForce * 5);
 
-            monsterBottom.AddForce(killForceZ);
+            monsterBottom.AddForce(killForce);
             playerSounds.PlayClip();
         }
     }
